@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+public class PopupInfo : MonoBehaviour {
+
+    public exSpriteFont title;
+
+    public exSpriteFont description;
+}

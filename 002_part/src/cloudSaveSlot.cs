@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no data or behaviour of its own.
+/// </summary>
+public class cloudSaveSlot : MonoBehaviour {
+
+	public cloudSaveSlot()
+	{
+
+	}
+}

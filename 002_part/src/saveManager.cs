@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class saveManager : MonoBehaviour {
+
+    public saveManager()
+    {
+
+    }
+	
+}
