@@ -227,7 +227,7 @@ public class PlayerInfo
 				// move only from false to true.
 				sardines = Mathf.Max (sardines, localJson ["data"] ["sardines"].AsInt);
 				tutoState = (short)Mathf.Max (tutoState, localJson ["data"] ["tutoState"].AsInt);
-				for (int i = 0; i < Constants.NUMBER_OF_LEVELS; i++)
+				for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
 				{
 					scoreLevels [i] = Mathf.Max (scoreLevels [i], localJson ["data"] ["scoreLevels"] [i].AsInt);
 				}
@@ -303,7 +303,7 @@ public class PlayerInfo
 					
 					tutoState = (short)localData ["data"] ["tutoState"].AsInt;
 					sardines = localData ["data"] ["sardines"].AsInt;
-					for (int i = 0; i < Constants.NUMBER_OF_LEVELS; i++)
+					for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
 					{
 						scoreLevels [i] = localData ["data"] ["scoreLevels"] [i].AsInt;
 					}
@@ -380,7 +380,7 @@ public class PlayerInfo
 					
 					tutoState = (short)localData ["data"] ["tutoState"].AsInt;
 					sardines = localData ["data"] ["sardines"].AsInt;
-					for (int i = 0; i < Constants.NUMBER_OF_LEVELS; i++)
+					for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
 					{
 						scoreLevels [i] = localData ["data"] ["scoreLevels"] [i].AsInt;
 					}
@@ -480,9 +480,7 @@ public class PlayerInfo
 		PlayerPrefs.SetInt ("lastAdTimer", lastAdTimer);
 		PlayerPrefs.SetInt ("tutoState", tutoState);
 
-		// Uses NUMBER_OF_LEVELS, while loading and cloud export use NUMBER_OF_LEVELS_FOR_SAVE;
-		// slots outside the first range are not written by the merge.
-		for (int i = 0; i < Constants.NUMBER_OF_LEVELS; i++)
+		for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
 		{
 			PlayerPrefs.SetInt ("scoreLevels_" + i, scoreLevels [i]);
 		}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// A number shown in a font; setText counts to the new value over a short time.
+/// </summary>
+public class IncrementalText : MonoBehaviour
+{
+	public exSpriteFont label;
+	public bool displayPlus;
+	private const float COUNT_TIME = 1f;
+
+	private float currentValue;
+	private int targetValue;
+	private float speed;
+
+	public void setTextDirect(int pValue)
+	{
+		targetValue = pValue;
+		currentValue = pValue;
+		show();
+	}
+
+	public void setText(int pValue)
+	{
+		targetValue = pValue;
+		speed = System.Math.Max(1f, System.Math.Abs(pValue - currentValue) / COUNT_TIME);
+	}
+
+	public bool isSuperiorToZero()
+	{
+		return (int)currentValue > 0;
+	}
+
+	void Update()
+	{
+		if (currentValue != targetValue)
+		{
+			float lStep = speed * Time.deltaTime;
+			currentValue = System.Math.Abs(targetValue - currentValue) <= lStep ? targetValue : currentValue + System.Math.Sign(targetValue - currentValue) * lStep;
+			show();
+		}
+	}
+
+	private void show()
+	{
+		label.text = (displayPlus ? "+" : string.Empty) + ((int)currentValue).ToString();
+	}
+}
