@@ -399,7 +399,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Backspace, Return, Escape, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{

@@ -124,7 +124,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
 		public void AddListener(UnityAction<T> pListener) => listeners.Add(pListener);
-		public void RemoveListener(UnityAction<T> pListener) => listeners.Remove(pListener);
 		public void Invoke(T pValue) => Array.ForEach(listeners.ToArray(), l => l(pValue));
 	}
 }
@@ -161,10 +160,7 @@ namespace UnityEngine.UI
 		[NonSerialized] public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
 	}
 
-	public class Scrollbar : MonoBehaviour
-	{
-		public float value, size;
-	}
+	public class Scrollbar : MonoBehaviour { }
 
 	public class LayoutElement : MonoBehaviour
 	{
