@@ -1,4 +1,4 @@
-// Stands in for the game's weekly-puzzle ("Tuesday") web server: answers its URLs on 127.0.0.1 from the files in TuesdayServer/.
+// Stands in for the game's weekly-puzzle ("Tuesday") web server: answers its URLs on 127.0.0.1 from the files in TuesdayServer/; the games list names the calling game where it says {self}.
 using System;
 using System.IO;
 using System.Net;
@@ -13,13 +13,13 @@ namespace Stubs
 	{
 		static readonly DateTime firstTuesday = new DateTime(2016, 1, 5, 0, 0, 0, DateTimeKind.Utc);
 
-		public string baseUrl;
+		public string baseUrl, gameName;
 		TcpListener listener;
 		string folder = Path.Combine(AppContext.BaseDirectory, "TuesdayServer");
 
-		public static TuesdayServer start()
+		public static TuesdayServer start(string pGameName)
 		{
-			TuesdayServer lServer = new TuesdayServer();
+			TuesdayServer lServer = new TuesdayServer { gameName = pGameName };
 			lServer.listener = new TcpListener(IPAddress.Loopback, 0);
 			lServer.listener.Start();
 			lServer.baseUrl = "http://127.0.0.1:" + ((IPEndPoint)lServer.listener.LocalEndpoint).Port + "/";
@@ -81,7 +81,7 @@ namespace Stubs
 					return lId >= 1 && lId <= 9 ? xml(File.ReadAllText(Path.Combine(folder, "level_" + lId + ".xml"))) : null;
 				case "getAndroidGames.php":
 				case "getIOSGames.php":
-					return xml(File.ReadAllText(Path.Combine(folder, "games.xml")).Replace("{base}", baseUrl));
+					return xml(File.ReadAllText(Path.Combine(folder, "games.xml")).Replace("{base}", baseUrl).Replace("{self}", gameName));
 				case "icon.png":
 					return File.ReadAllBytes(Path.Combine(folder, "icon.png"));
 			}

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -15,20 +14,9 @@ public class GameTests
 		return Play.solution(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")), out pColumns);
 	}
 
-	// Commands painting a level's solution: per colour its button, then one drag per line.
 	static string[] paint(int pLevel)
 	{
-		int[] lCells = solution(pLevel, out int lColumns);
-		List<string> lCommands = new List<string>();
-		for (int c = 0; c <= lCells.Max(); c++)
-		{
-			lCommands.Add("tap btColor" + c);
-			foreach (IGrouping<int, int> lLine in Enumerable.Range(0, lCells.Length).Where(i => lCells[i] == c).GroupBy(i => i / lColumns))
-			{
-				lCommands.Add("drag " + string.Join(" ", lLine.Select(i => "Board/slot_" + lLine.Key + "_" + (i % lColumns))));
-			}
-		}
-		return lCommands.ToArray();
+		return Play.paint(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")));
 	}
 
 	// A player past the tutorial with a continue save on pLevel (slots string, seconds).
@@ -184,7 +172,7 @@ public class GameTests
 	{
 		Play lPlay = level(10);
 		string lOut = lPlay.run("tap btPlay", "tap Board/slot_4_0", "wait 5", "tap btPause", "show PopupPause", "show ui/timer", "wait 3", "show ui/timer",
-			"tap btResume", "wait 2", "show ui/timer", "tap btPause", "tap btBgDark", "show PopupPause", "tap btRestart", "show ui/timer", "show Board",
+			"tap btResume", "wait 2", "show ui/timer", "tap btPause", "tap btBgDark", "show", "tap btBgLight", "show", "tap btRestart", "show ui/timer", "show Board",
 			"tap btPause", "tap btQuit", "wait 2", "show HUDMenu/TopHeader/title", "show LevelSelection");
 		noError(lOut);
 		string[] lShows = Play.shows(lOut);
@@ -192,11 +180,13 @@ public class GameTests
 		Assert.Contains("btBgDark", lShows[0]);
 		Assert.Equal(lShows[1], lShows[2]);
 		Assert.NotEqual(lShows[2], lShows[3]);
-		Assert.Contains("btRestart", lShows[4]);
-		Assert.Contains("timer \"00:00\"", lShows[5]);
-		Assert.DoesNotContain("/color", lShows[6]);
-		Assert.Contains("title \"Easy\"", lShows[7]);
-		Assert.Contains("LevelSelection(Clone)/Level", lShows[8]);
+		Assert.Contains("PopupPause(Clone)/btRestart", lShows[4]);
+		Assert.Contains("Main Camera background=(0.2,0.2,0.2,1)", lShows[4]);
+		Assert.Contains("Main Camera background=(0.9,0.9,0.85,1)", lShows[5]);
+		Assert.Contains("timer \"00:00\"", lShows[6]);
+		Assert.DoesNotContain("/color", lShows[7]);
+		Assert.Contains("title \"Easy\"", lShows[8]);
+		Assert.Contains("LevelSelection(Clone)/Level", lShows[9]);
 	}
 
 	[Fact]
@@ -221,12 +211,22 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AContinueOfALevelThatCannotLoadIsClearedForGood()
+	{
+		Play lPlay = level(150, "0,1", 5);
+		string lOut = lPlay.run("tap btPlay", "wait 2", "show btPlay");
+		noError(lOut);
+		Assert.Contains("btPlay/label \"Play\"", Play.shows(lOut)[0]);
+		Assert.Equal(-1, pref(lPlay, "continueLevelId"));
+	}
+
+	[Fact]
 	public void FacebookShareAfterVictorySendsPhoto()
 	{
 		Play lPlay = level(10, almostSolved());
-		string lOut = lPlay.run("tap btPlay", "tap Board/slot_4_4", "wait 4", "tap btFacebook", "wait 2", "show MessageView");
+		string lOut = lPlay.run("tap btPlay", "tap Board/slot_4_4", "wait 4", "tap btFacebook", "wait 2", "show MessageView", "tap btFacebook", "wait 1");
 		noError(lOut);
-		Assert.Contains("LOG: FB POST me/photos", lOut);
+		Assert.Single(Regex.Matches(lOut, "LOG: FB POST me/photos"));
 		Assert.Contains("msgText \"Picture sent!\"", Play.shows(lOut)[0]);
 	}
 
@@ -234,8 +234,9 @@ public class GameTests
 	public void PencilToggleChangesPaintColourAndHat()
 	{
 		Play lPlay = level(10);
-		string lOut = lPlay.run("tap btPlay", "show cat/catAvatar/catHat", "toggle pencil1", "show cat/catAvatar/catHat", "tap Board/slot_0_3", "show Board/slot_0_3");
-		noError(lOut);
+		string lOut = lPlay.run("tap btPlay", "show cat/catAvatar/catHat", "toggle pencil1", "show cat/catAvatar/catHat", "toggle pencil2", "tap Board/slot_0_3", "show Board/slot_0_3");
+		Assert.DoesNotContain("ERROR:", lOut);
+		Assert.Contains("HOST: no active object pencil2", lOut);
 		string[] lShows = Play.shows(lOut);
 		Assert.Contains("catHat sprite=catHat color=(0.85,0.15,0.2,1)", lShows[0]);
 		Assert.Contains("catHat sprite=catHat color=(0.3,0.7,0.25,1)", lShows[1]);

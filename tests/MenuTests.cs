@@ -108,19 +108,24 @@ public class MenuTests
 		Assert.Equal(25, count(lShow[7], "Board/slot_\\d+_\\d+ "));
 	}
 
-	[Fact]
-	public void GalleryTotalsLocksAndTheNewGalleryReward()
+	// Finishes pLevel from a continue save, the levels before it done with three stars, and shows its gallery.
+	static string[] finishLevel(Play pPlay, int pLevel, params string[] pThen)
 	{
-		JsonObject lPrefs = new JsonObject { ["tutoState"] = 6, ["continueLevelId"] = 20, ["continueLevelTime"] = 0 };
-		lPrefs["continueLevelSlots"] = allButOne(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_20.xml")), out string lSlot);
-		for (int i = 0; i < 19; i++)
+		JsonObject lPrefs = new JsonObject { ["tutoState"] = 6, ["continueLevelId"] = pLevel, ["continueLevelTime"] = 0 };
+		lPrefs["continueLevelSlots"] = allButOne(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")), out string lSlot);
+		for (int i = 0; i < pLevel - 1; i++)
 		{
 			lPrefs["scoreLevels_" + i] = 3;
 		}
+		pPlay.prefs(lPrefs.ToJsonString());
+		return Play.shows(play(pPlay, new[] { "tap btPlay", "wait 1", "tap " + lSlot, "wait 3", "tap btQuit", "wait 3", "show" }.Concat(pThen).ToArray()));
+	}
+
+	[Fact]
+	public void GalleryTotalsLocksAndTheNewGalleryRewardUnlessItIsTheLastGallery()
+	{
 		Play lPlay = new Play();
-		lPlay.prefs(lPrefs.ToJsonString());
-		string[] lShow = Play.shows(play(lPlay, "tap btPlay", "wait 1", "tap " + lSlot, "wait 3", "tap btQuit", "wait 3", "show",
-			"tap btClosePopup", "tap btBack", "show GallerySelection", "tap btBack", "show DifficultySelection"));
+		string[] lShow = finishLevel(lPlay, 20, "tap btClosePopup", "tap btBack", "show GallerySelection", "tap btBack", "show DifficultySelection");
 		Assert.Equal(20, count(lShow[0], "LevelSelection\\(Clone\\)/Level/thumbnail"));
 		Assert.Contains("PopupNewGallery(Clone)/label \"New gallery open!", lShow[0]);
 		Assert.Contains("btGallery1/stars \"60\"", lShow[1]);
@@ -131,6 +136,11 @@ public class MenuTests
 		Assert.Contains("btEasy/painting \"20\"", lShow[2]);
 		Assert.Equal(4, (int)prefs(lPlay)["magicPaintBrushNumber"]);
 		Assert.True((int)prefs(lPlay)["sardines"] > 5000);
+		Play lLast = new Play();
+		lShow = finishLevel(lLast, 80);
+		Assert.Contains("subtitle \"Gallery 4\"", lShow[0]);
+		Assert.DoesNotContain("PopupNewGallery", lShow[0]);
+		Assert.True((int)prefs(lLast)["sardines"] < 5000);
 	}
 
 	[Fact]
@@ -147,14 +157,14 @@ public class MenuTests
 		Assert.Contains("Board/slot_0_0 ", lShow[1]);
 	}
 
-	// Finishes weekly puzzle 1 from a continue save, the other finished ones given.
-	static string finishTuesday(Play pPlay, int pOthersFinished)
+	// Finishes weekly puzzle 1 from a continue save, the other eight given as finished.
+	static string finishTuesday(Play pPlay)
 	{
 		JsonObject lPrefs = prefs(pPlay);
 		lPrefs["continueTuesdayLevelId"] = 1;
 		lPrefs["continueTuesdayLevelTime"] = 0;
 		lPrefs["continueTuesdayLevelSlots"] = allButOne((string)lPrefs["tuesdayLevels_0"], out string lSlot);
-		for (int i = 1; i <= pOthersFinished; i++)
+		for (int i = 1; i < 9; i++)
 		{
 			lPrefs["tuesdayLevelFinished_" + i] = 1;
 		}
@@ -172,13 +182,14 @@ public class MenuTests
 		Assert.Equal(9, count(lFetched, "TuesdayLevelSelection\\(Clone\\)/TuesdayLevel sprite=tuesdayFrame"));
 		Assert.Contains("PopupNewTuesday(Clone)", lFetched);
 		Assert.True((int)prefs(lPlay)["currentTuesdayWeek"] > 0);
-		string lOne = finishTuesday(lPlay, 0);
+		string lOne = play(lPlay, new[] { "tap btTuesday", "wait 2", "tap TuesdayLevel[2]", "wait 1" }
+			.Concat(Play.paint((string)prefs(lPlay)["tuesdayLevels_1"])).Concat(new[] { "wait 3", "tap btQuit", "wait 4", "show" }).ToArray());
 		int lSardines = (int)prefs(lPlay)["sardines"];
-		Assert.Equal(1, (int)prefs(lPlay)["tuesdayLevelFinished_0"]);
+		Assert.Equal(1, (int)prefs(lPlay)["tuesdayLevelFinished_1"]);
 		Assert.Equal(1, count(lOne, "TuesdayLevel/thumbnail"));
 		Assert.Contains("TuesdayLevelSelection(Clone)/sardines \"" + lSardines + "\"", lOne);
 		Assert.Contains("title \"This week\"", lOne);
-		string lAll = finishTuesday(lPlay, 8);
+		string lAll = finishTuesday(lPlay);
 		Assert.Equal(9, count(lAll, "TuesdayLevel/thumbnail"));
 		Assert.Contains("title \"All done this week!\"", lAll);
 		Assert.Contains("PopupTuesdayFinished(Clone)/label \"Week complete!", lAll);
@@ -207,7 +218,8 @@ public class MenuTests
 		Play lPlay = new Play();
 		lPlay.prefs("{\"tutoState\":6,\"tuesdaySeasonLevels_0\":\"" + WEEK1 + "\"}");
 		string[] lShow = Play.shows(play(lPlay, "tap btTuesdaySeason", "show SeasonSelection", "tap btSeason1", "wait 1", "show",
-			"tap btTuesdaySeasonLevel", "wait 1", "show TuesdayLevelSelection", "tap buttonRestartSeasonLevel", "wait 1", "show TuesdayLevelSelection", "tap btBack", "wait 1"));
+			"tap btTuesdaySeasonLevel", "wait 1", "show TuesdayLevelSelection", "tap buttonRestartSeasonLevel", "wait 1", "show TuesdayLevelSelection", "tap btBack", "wait 1",
+			"tap btTuesdaySeasonLevel[2]", "wait 1", "show TuesdayLevelSelection"));
 		Assert.Contains("SeasonSelection(Clone)/btSeason3/label \"Season 3\"", lShow[0]);
 		Assert.Contains("TopHeader/title \"Season 1\"", lShow[1]);
 		Assert.Equal(52, count(lShow[1], "(?m)btTuesdaySeasonLevel\\(Clone\\)$"));
@@ -218,19 +230,22 @@ public class MenuTests
 		Assert.Equal(9, count(lShow[3], "TuesdayLevel sprite=tuesdayFrame"));
 		Assert.DoesNotContain("thumbnail", lShow[3]);
 		Assert.DoesNotContain("buttonRestartSeasonLevel", lShow[3]);
+		Assert.Contains("title \"Week 2\"", lShow[4]);
 		Assert.Equal(WEEK1, (string)prefs(lPlay)["tuesdaySeasonLevels_0"]);
 	}
 
 	[Fact]
-	public void OptionsAreKeptLinksOpenAndSignInIsRefused()
+	public void OptionsAreKeptLinksOpenShareLogsInThenSharesAndSignInIsRefused()
 	{
 		Play lPlay = new Play();
 		lPlay.prefs("{\"tutoState\":6}");
 		string lOut = play(lPlay, "tap btBack", "tap btMusic", "tap btSound", "tap btRecolor", "tap btWebSite", "tap btTwitter", "tap btFacebook",
-			"tap btGooglePopup", "tap btGoogleOk", "show PopupWait", "wait 2", "show");
+			"tap btGooglePopup", "tap btGoogleOk", "show PopupWait", "wait 2", "show", "tap btShare", "wait 1", "tap btShare", "wait 1");
 		Assert.Contains("OPEN URL: http://www.calralor.example", lOut);
 		Assert.Contains("OPEN URL: https://twitter.com/CalraLor", lOut);
 		Assert.Contains("OPEN URL: https://www.facebook.com/calralor", lOut);
+		Assert.Contains("LOG: FB logged in", lOut);
+		Assert.Contains("LOG: FB share https://www.facebook.com/calralor/\nLOG: post_1", lOut);
 		Assert.Contains("PopupWait(Clone)", Play.shows(lOut)[0]);
 		Assert.DoesNotContain("PopupWait", Play.shows(lOut)[1]);
 		Assert.DoesNotContain("PopupGooglePlay", Play.shows(lOut)[1]);
@@ -257,9 +272,10 @@ public class MenuTests
 	[Fact]
 	public void MoreGamesShowsTheOtherGamesAndOpensTheirStore()
 	{
-		string lOut = run("{}", "wait 3", "show TitleScreen/MoreGames", "tap BtMoreGame");
+		string lOut = run("{}", "wait 3", "show TitleScreen/MoreGames", "tap BtMoreGame", "tap BtMoreGame[2]");
 		Assert.Equal(2, count(Play.shows(lOut)[0], "(?m)MoreGames/BtMoreGame\\(Clone\\)$"));
 		Assert.Contains("OPEN URL: https://play.google.com/store/apps/details?id=com.example.sudoku", lOut);
+		Assert.Contains("OPEN URL: https://play.google.com/store/apps/details?id=com.example.mahjong", lOut);
 		Assert.DoesNotContain("com.example.picross", lOut);
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -53,6 +54,22 @@ public class Play
 			}
 		}
 		return lCells;
+	}
+
+	/// <summary>Commands painting a level's solution: per colour its button, then one drag per line.</summary>
+	public static string[] paint(string pXml)
+	{
+		int[] lCells = solution(pXml, out int lColumns);
+		List<string> lCommands = new List<string>();
+		for (int c = 0; c <= lCells.Max(); c++)
+		{
+			lCommands.Add("tap btColor" + c);
+			foreach (IGrouping<int, int> lLine in Enumerable.Range(0, lCells.Length).Where(i => lCells[i] == c).GroupBy(i => i / lColumns))
+			{
+				lCommands.Add("drag " + string.Join(" ", lLine.Select(i => "Board/slot_" + lLine.Key + "_" + (i % lColumns))));
+			}
+		}
+		return lCommands.ToArray();
 	}
 
 	/// <summary>The lines printed by each `show` command, in order.</summary>

@@ -260,6 +260,10 @@ public class Board : MonoBehaviour
 			else
 			{
 				btColors[i].hide();
+				if (pencils != null && i < pencils.Length)
+				{
+					pencils[i].gameObject.SetActive(false);
+				}
 			}
 		}
 	}

@@ -132,6 +132,7 @@ public class Game : MonoBehaviour
                 // exception raised while loading is handled the same way.
                 if (board.numberOfLines <= 0 || board.numberOfColumns <= 0)
                 {
+                    gameIsOver = true;
                     board.backToMenuAndClearContinueSave();
                 } else
                 {
@@ -140,6 +141,7 @@ public class Game : MonoBehaviour
                 }
             } catch(UnityEngine.UnityException)
             {
+                gameIsOver = true;
                 board.backToMenuAndClearContinueSave();
             }
         }

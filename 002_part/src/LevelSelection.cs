@@ -42,12 +42,12 @@ public class LevelSelection : MonoBehaviour
 				PlayerInfo.Instance.revealLevel = false;
 				lReveal = true;
 				lLevel.animThumbnailImage();
-				float lX = System.Math.Min(0, System.Math.Max(-getWidth(), -lLevel.transform.localPosition.x));
+				float lX = Mathf.Min(0, Mathf.Max(-getWidth(), -lLevel.transform.localPosition.x));
 				transform.position = new Vector3(lX, transform.position.y, transform.position.z);
 			}
 		}
-		// A reveal that completes the gallery unlocks the next one.
-		if (lReveal && PlayerInfo.Instance.getNumberOfLevelForThisGallery(PlayerInfo.Instance.currentDifficulty, PlayerInfo.Instance.currentGallery) == Constants.NUMBER_OF_LEVEL_PER_GALLERY)
+		// A reveal that completes the gallery unlocks the next one, when there is a next one.
+		if (lReveal && PlayerInfo.Instance.currentGallery < Constants.NUMBER_OF_GALLERY_PER_DIFFICULTY && PlayerInfo.Instance.getNumberOfLevelForThisGallery(PlayerInfo.Instance.currentDifficulty, PlayerInfo.Instance.currentGallery) == Constants.NUMBER_OF_LEVEL_PER_GALLERY)
 		{
 			TuesdayCamera lCamera = Camera.main.GetComponent<TuesdayCamera>();
 			lCamera.screenManager.setCurrentPopup(lCamera.displayPopup(popupNewGallery, 2));
@@ -57,7 +57,7 @@ public class LevelSelection : MonoBehaviour
 	private float getWidth()
 	{
 		int lColumns = (Constants.NUMBER_OF_LEVEL_PER_GALLERY + ROWS - 1) / ROWS;
-		return System.Math.Max(0, lColumns - VISIBLE_COLUMNS) * X_STEP;
+		return Mathf.Max(0, lColumns - VISIBLE_COLUMNS) * X_STEP;
 	}
 
 	// Follows the finger; true for a drag over 10 units, so callers can tell a drag from a tap.
@@ -69,13 +69,13 @@ public class LevelSelection : MonoBehaviour
 			iTween.Stop(gameObject);
 			transform.position = new Vector3(transform.position.x + pX, transform.position.y, transform.position.z);
 		}
-		return System.Math.Abs(pX) > 10;
+		return Mathf.Abs(pX) > 10;
 	}
 
 	// Flings on in the last direction, kept between the first and the last column.
 	public void releaseBy(float pX)
 	{
-		float lX = System.Math.Min(0, System.Math.Max(-getWidth(), transform.position.x + pX + xDirection * 3));
+		float lX = Mathf.Min(0, Mathf.Max(-getWidth(), transform.position.x + pX + xDirection * 3));
 		xDirection = 0;
 		iTween.MoveTo(gameObject, iTween.Hash("x", lX, "time", 0.5f, "easeType", "easeOutQuint"));
 	}

@@ -414,6 +414,8 @@ public class ScreensManager : MonoBehaviour {
 
 				if(!Facebook.Unity.FB.IsLoggedIn){
             		FacebookManager.instance.tryLogIn();
+            	} else {
+            		shareToFacebook();
             	}
 			}else if(pButton.name.Contains("btLoadCloudData")){
 			}else if(pButton.name.Contains("btAchievement")){

@@ -81,7 +81,7 @@ namespace UnityEngine
 					if (!(lComponent is BoxCollider lBox) || !lBox.enabled) continue;
 					Vector3 lCentre = lObject.transform.position, lSize = Vector3.Scale(lBox.size, lObject.transform.lossyScale);
 					float lDistance = lCentre.z - pRay.origin.z;
-					if (Mathf.Abs(pRay.origin.x - lCentre.x) <= Mathf.Abs(lSize.x) / 2 && Mathf.Abs(pRay.origin.y - lCentre.y) <= Mathf.Abs(lSize.y) / 2
+					if (Mathf.Abs(pRay.origin.x - lCentre.x) < Mathf.Abs(lSize.x) / 2 && Mathf.Abs(pRay.origin.y - lCentre.y) < Mathf.Abs(lSize.y) / 2
 						&& lDistance >= 0 && lDistance <= pMaxDistance && (pHit.collider == null || lDistance < pHit.distance))
 						pHit = new RaycastHit { collider = lBox, distance = lDistance, point = new Vector3(pRay.origin.x, pRay.origin.y, lCentre.z) };
 				}
