@@ -31,10 +31,7 @@ public static class GameScene {
 		lGame.starRecapPrefab = Build.obj("starRecap", lPrefabs).AddComponent<StarRecap>();
 		lGame.starRecapPrefab.star = Build.sprite("star", lGame.starRecapPrefab.transform, 0, 0, 80, 80, "starEmpty");
 		lGame.starRecapPrefab.label = Build.font("label", lGame.starRecapPrefab.transform, 0, -60);
-		MessageView lMessage = Build.obj("MessageView").AddComponent<MessageView>();
-		lMessage.animator = lMessage.gameObject.AddComponent<Animator>();
-		lMessage.msgText = Build.obj("msgText", lMessage.transform).AddComponent<Text>();
-		hud(lGame, lMessage);
+		hud(lGame, Build.messageView(null));
 	}
 
 	static CatAvatar cat(Transform pPrefabs) {
@@ -79,13 +76,12 @@ public static class GameScene {
 		lBgColor.catAvatar = pGame.catAvatar;
 		pGame.board.btColors = new BtColor[COLORS];
 		for (int i = 0; i <= COLORS; i++) {
-			BtColor lColor = Build.button<BtColor>(i < COLORS ? "btColor" + i : "btColorEraser", lBg.transform, -270 + 90 * i, 40, 80, 80);
+			string lSpriteName = i < COLORS ? "buttonColor" : "buttonEraser";
+			BtColor lColor = Build.button<BtColor>(i < COLORS ? "btColor" + i : "btColorEraser", lBg.transform, -270 + 90 * i, 40, 80, 80, lSpriteName);
 			lColor.color = i < COLORS ? i : -1;
 			lColor.isToggle = true;
 			lColor.isActive = false;
-			lColor.spriteName = i < COLORS ? "buttonColor" : "buttonEraser";
-			Build.spriteName(lColor.spriteName);
-			lColor.GetComponent<exSprite>().SetSprite(Build.atlas, Build.atlas.GetIndexByName(lColor.spriteName), false);
+			lColor.spriteName = lSpriteName;
 			if (i < COLORS) {
 				lColor.colorSprite = Build.sprite("colorSprite", lColor.transform, 0, 0, 60, 60, "colorSprite");
 				lColor.colorSprite.transform.localPosition = new Vector3(0, 0, -1);
@@ -107,10 +103,7 @@ public static class GameScene {
 	}
 
 	static T tool<T>(string pName, Transform pParent, float pX, string pSpriteName) where T : Button {
-		T lButton = Build.button<T>(pName, pParent, pX, -50, 90, 80);
-		Build.spriteName(pSpriteName);
-		lButton.GetComponent<exSprite>().SetSprite(Build.atlas, Build.atlas.GetIndexByName(pSpriteName), false);
-		return lButton;
+		return Build.button<T>(pName, pParent, pX, -50, 90, 80, pSpriteName);
 	}
 
 	static void hud(Game pGame, MessageView pMessage) {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // MenuScene: the camera, the screens manager with every screen's prefab, the menu HUD and the HUD manager.
 // Screen 640 x 1136, one unit a pixel; screens at 0,0, the HUD's top header above y 408, its bottom bar below y -468.
@@ -59,12 +58,9 @@ public static class MenuScene {
 
 	// A popup prefab as TuesdayCamera.displayPopup shows it, closed by its btClosePopup.
 	static Transform popup(string pName, string pKey) {
-		exSpriteBorder lBg = Build.obj(pName, prefabs).AddComponent<exSpriteBorder>();
-		lBg.width = 560;
-		lBg.height = 500;
-		label("label", lBg.transform, 0, 150, pKey);
-		button<Button>("btClosePopup", lBg.transform, 0, -150, 200, 90, "close");
-		return lBg.transform;
+		Transform lPopup = Build.popup(prefabs, pName, pKey);
+		button<Button>("btClosePopup", lPopup, 0, -150, 200, 90, "close");
+		return lPopup;
 	}
 
 	static BubbleText bubblePrefab() {
@@ -273,9 +269,6 @@ public static class MenuScene {
 		HUDManager lManager = Build.obj("HUDManager").AddComponent<HUDManager>();
 		lManager.soundtoggle = Build.obj("soundToggle", lManager.transform);
 		lManager.rewritetoggle = Build.obj("rewriteToggle", lManager.transform);
-		MessageView lView = Build.obj("MessageView", lManager.transform).AddComponent<MessageView>();
-		lView.animator = lView.gameObject.AddComponent<Animator>();
-		lView.msgText = Build.obj("msgText", lView.transform).AddComponent<Text>();
-		lManager.messageView = lView;
+		lManager.messageView = Build.messageView(lManager.transform);
 	}
 }

@@ -22,16 +22,16 @@ public static class Splash {
 		Transform lPrefabs = Build.prefabs("PopupPrefabs", true);
 		lManager.screenshortAnimator = Build.obj("screenshotFeedBack", lManager.transform).AddComponent<Animator>();
 		lManager.PopupPause = pause(lPrefabs);
-		lManager.PopupHypothese = popup(lPrefabs, "PopupHypothese", "hypothese_title", "btHypoOk", "btHypoCancel");
-		lManager.PopupHypotheseTuto = popup(lPrefabs, "PopupHypotheseTuto", "hypothese_tuto", "btResumeHypo");
-		lManager.PopupMagicTuto = popup(lPrefabs, "PopupMagicTuto", "magic_tuto", "btResume");
-		lManager.PopupMagicBuy = popup(lPrefabs, "PopupMagicBuy", "magic_shop", "btBuyMagic", "btBuyMagic2", "btBuyMagic3", "btResume");
-		lManager.PopupCredit = popup(lPrefabs, "PopupCredit", "credits_text", "btClosePopup");
-		lManager.PopupGooglePlay = popup(lPrefabs, "PopupGooglePlay", "google_play", "btGoogleOk", "btClosePopup");
-		lManager.popupRemoveProgressLevel = popup(lPrefabs, "PopupRemoveProgressLevel", "remove_progress", "btRemoveProgressOk", "btClosePopup");
-		Transform lWait = popup(lPrefabs, "PopupWait", "authentication");
+		lManager.PopupHypothese = Build.popup(lPrefabs, "PopupHypothese", "hypothese_title", "btHypoOk", "btHypoCancel");
+		lManager.PopupHypotheseTuto = Build.popup(lPrefabs, "PopupHypotheseTuto", "hypothese_tuto", "btResumeHypo");
+		lManager.PopupMagicTuto = Build.popup(lPrefabs, "PopupMagicTuto", "magic_tuto", "btResume");
+		lManager.PopupMagicBuy = Build.popup(lPrefabs, "PopupMagicBuy", "magic_shop", "btBuyMagic", "btBuyMagic2", "btBuyMagic3", "btResume");
+		lManager.PopupCredit = Build.popup(lPrefabs, "PopupCredit", "credits_text", "btClosePopup");
+		lManager.PopupGooglePlay = Build.popup(lPrefabs, "PopupGooglePlay", "google_play", "btGoogleOk", "btClosePopup");
+		lManager.popupRemoveProgressLevel = Build.popup(lPrefabs, "PopupRemoveProgressLevel", "remove_progress", "btRemoveProgressOk", "btClosePopup");
+		Transform lWait = Build.popup(lPrefabs, "PopupWait", "authentication");
 		lWait.gameObject.AddComponent<PopupWait>().decription = lWait.GetChild(0).GetComponent<exSpriteFont>();
-		Transform lInfo = popup(lPrefabs, "PopupInfo", "", "btClosePopup");
+		Transform lInfo = Build.popup(lPrefabs, "PopupInfo", "", "btClosePopup");
 		PopupInfo lPopupInfo = lInfo.gameObject.AddComponent<PopupInfo>();
 		lPopupInfo.title = lInfo.GetChild(0).GetComponent<exSpriteFont>();
 		lPopupInfo.description = Build.font("description", lInfo, 0, 0);
@@ -40,20 +40,8 @@ public static class Splash {
 		lManager.PopupInfo = lInfo;
 	}
 
-	// A popup whose label carries MultiLangText with the string key pKey, and its buttons.
-	static Transform popup(Transform pParent, string pName, string pKey, params string[] pButtons) {
-		exSpriteBorder lBg = Build.obj(pName, pParent).AddComponent<exSpriteBorder>();
-		lBg.width = 560;
-		lBg.height = 500;
-		Build.font("label", lBg.transform, 0, 150, pKey).gameObject.AddComponent<MultiLangText>();
-		for (int i = 0; i < pButtons.Length; i++) {
-			Build.button<Button>(pButtons[i], lBg.transform, (i % 2 == 0 ? -130 : 130), -50 - 120 * (i / 2), 200, 100);
-		}
-		return lBg.transform;
-	}
-
 	static Transform pause(Transform pParent) {
-		Transform lPause = popup(pParent, "PopupPause", "pause", "btResume", "btRestart", "btQuit");
+		Transform lPause = Build.popup(pParent, "PopupPause", "pause", "btResume", "btRestart", "btQuit");
 		PopupPause lPopup = lPause.gameObject.AddComponent<PopupPause>();
 		Build.button<Button>("btBgLight", lPause, -100, 180, 80, 80).GetComponent<exSprite>().color = new Color(0.9f, 0.9f, 0.85f);
 		lPopup.activeColorButton = Build.button<Button>("btBgDark", lPause, 100, 180, 80, 80).transform;

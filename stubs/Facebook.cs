@@ -39,7 +39,7 @@ namespace Facebook.Unity
 		public static bool IsInitialized;
 		public static bool IsLoggedIn;
 		public static string AppId = "0";
-		public static int postCount;
+		static int postCount;
 
 		public static void Init(InitDelegate pOnInitComplete = null, HideUnityDelegate pOnHideUnity = null)
 		{
@@ -81,16 +81,20 @@ namespace Facebook.Unity
 
 		static void request(string pPath, HttpMethod pMethod, FacebookDelegate<IGraphResult> pCallback)
 		{
-			postCount++;
-			Debug.Log("FB " + pMethod + " " + pPath);
-			pCallback?.Invoke(new FBResult { RawResult = "{\"id\":\"post_" + postCount + "\"}" });
+			pCallback?.Invoke(post("FB " + pMethod + " " + pPath));
 		}
 
 		public static void ShareLink(Uri pContentURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
+			callback?.Invoke(post("FB share " + pContentURL));
+		}
+
+		// Logs what is posted and answers it a new post id.
+		static FBResult post(string pLog)
+		{
 			postCount++;
-			Debug.Log("FB share " + pContentURL);
-			callback?.Invoke(new FBResult { RawResult = "{\"id\":\"post_" + postCount + "\"}", PostId = "post_" + postCount });
+			Debug.Log(pLog);
+			return new FBResult { RawResult = "{\"id\":\"post_" + postCount + "\"}", PostId = "post_" + postCount };
 		}
 	}
 }

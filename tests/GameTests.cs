@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,12 +8,12 @@ public class GameTests
 	// Colour index of each cell of a level's solution (-1 empty), and its column count.
 	static int[] solution(int pLevel, out int pColumns)
 	{
-		return Play.solution(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")), out pColumns);
+		return Play.solution(Play.level(pLevel), out pColumns);
 	}
 
 	static string[] paint(int pLevel)
 	{
-		return Play.paint(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")));
+		return Play.paint(Play.level(pLevel));
 	}
 
 	// A player past the tutorial with a continue save on pLevel (slots string, seconds).
@@ -35,14 +32,9 @@ public class GameTests
 		return string.Join(",", lCells);
 	}
 
-	static JsonElement prefs(Play pPlay)
-	{
-		return JsonDocument.Parse(File.ReadAllText(Path.Combine(pPlay.data, "PlayerPrefs.json"))).RootElement;
-	}
-
 	static int pref(Play pPlay, string pKey)
 	{
-		return prefs(pPlay).TryGetProperty(pKey, out JsonElement lValue) ? lValue.GetInt32() : 0;
+		return (int?)pPlay.prefs()[pKey] ?? 0;
 	}
 
 	static void noError(string pOut)
@@ -106,7 +98,7 @@ public class GameTests
 		Assert.Contains("slot_4_0/color sprite=squareColor color=(0.85,0.15,0.2,1)", lShows[0]);
 		Assert.DoesNotContain("slot_4_0/color", lShows[1]);
 		Assert.DoesNotContain("slot_4_1/color", lShows[2]);
-		Assert.Equal("-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1", prefs(lPlay).GetProperty("continueLevelSlots").GetString());
+		Assert.Equal("-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1", (string)lPlay.prefs()["continueLevelSlots"]);
 	}
 
 	[Fact]
@@ -145,7 +137,7 @@ public class GameTests
 		Assert.DoesNotContain("slot_4_3/color", lShows[2]);
 		Assert.Contains("slot_4_1/color sprite=squareColor", lShows[3]);
 		Assert.Contains("slot_4_3/color sprite=squareColor", lShows[3]);
-		Assert.EndsWith(",0,0,-1,0,-1", prefs(lPlay).GetProperty("continueLevelSlots").GetString());
+		Assert.EndsWith(",0,0,-1,0,-1", (string)lPlay.prefs()["continueLevelSlots"]);
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -29,11 +28,6 @@ public class MenuTests
 	static int count(string pText, string pPattern)
 	{
 		return Regex.Matches(pText, pPattern).Count;
-	}
-
-	static JsonObject prefs(Play pPlay)
-	{
-		return JsonNode.Parse(File.ReadAllText(Path.Combine(pPlay.data, "PlayerPrefs.json"))).AsObject();
 	}
 
 	// The solved slots string of a level with its first cell of colour 0 left empty, and that slot's name.
@@ -72,7 +66,7 @@ public class MenuTests
 		Play lPlay = new Play();
 		lPlay.prefs("{\"tutoState\":3}");
 		Assert.Contains("BubbleText(Clone)/textInBubble \"Well done! Here is your first gallery", play(lPlay, "show BubbleText"));
-		Assert.Equal(4, (int)prefs(lPlay)["tutoState"]);
+		Assert.Equal(4, (int)lPlay.prefs()["tutoState"]);
 		string lFour = run("{\"tutoState\":4," + CONTINUE + "4}", "tap btPlay", "wait 1", "show");
 		Assert.Contains("bubble(Clone)/text \"A big grid!", lFour);
 		Assert.Contains("buttonsBg/btHypothese", lFour);
@@ -112,7 +106,7 @@ public class MenuTests
 	static string[] finishLevel(Play pPlay, int pLevel, params string[] pThen)
 	{
 		JsonObject lPrefs = new JsonObject { ["tutoState"] = 6, ["continueLevelId"] = pLevel, ["continueLevelTime"] = 0 };
-		lPrefs["continueLevelSlots"] = allButOne(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml")), out string lSlot);
+		lPrefs["continueLevelSlots"] = allButOne(Play.level(pLevel), out string lSlot);
 		for (int i = 0; i < pLevel - 1; i++)
 		{
 			lPrefs["scoreLevels_" + i] = 3;
@@ -134,13 +128,13 @@ public class MenuTests
 		Assert.Contains("btGallery3/label \"Finish the previous", lShow[1]);
 		Assert.Contains("btEasy/stars \"60\"", lShow[2]);
 		Assert.Contains("btEasy/painting \"20\"", lShow[2]);
-		Assert.Equal(4, (int)prefs(lPlay)["magicPaintBrushNumber"]);
-		Assert.True((int)prefs(lPlay)["sardines"] > 5000);
+		Assert.Equal(4, (int)lPlay.prefs()["magicPaintBrushNumber"]);
+		Assert.True((int)lPlay.prefs()["sardines"] > 5000);
 		Play lLast = new Play();
 		lShow = finishLevel(lLast, 80);
 		Assert.Contains("subtitle \"Gallery 4\"", lShow[0]);
 		Assert.DoesNotContain("PopupNewGallery", lShow[0]);
-		Assert.True((int)prefs(lLast)["sardines"] < 5000);
+		Assert.True((int)lLast.prefs()["sardines"] < 5000);
 	}
 
 	[Fact]
@@ -160,7 +154,7 @@ public class MenuTests
 	// Finishes weekly puzzle 1 from a continue save, the other eight given as finished.
 	static string finishTuesday(Play pPlay)
 	{
-		JsonObject lPrefs = prefs(pPlay);
+		JsonObject lPrefs = pPlay.prefs();
 		lPrefs["continueTuesdayLevelId"] = 1;
 		lPrefs["continueTuesdayLevelTime"] = 0;
 		lPrefs["continueTuesdayLevelSlots"] = allButOne((string)lPrefs["tuesdayLevels_0"], out string lSlot);
@@ -181,11 +175,11 @@ public class MenuTests
 		string lFetched = play(lPlay, "tap btTuesday", "wait 2", "show");
 		Assert.Equal(9, count(lFetched, "TuesdayLevelSelection\\(Clone\\)/TuesdayLevel sprite=tuesdayFrame"));
 		Assert.Contains("PopupNewTuesday(Clone)", lFetched);
-		Assert.True((int)prefs(lPlay)["currentTuesdayWeek"] > 0);
+		Assert.True((int)lPlay.prefs()["currentTuesdayWeek"] > 0);
 		string lOne = play(lPlay, new[] { "tap btTuesday", "wait 2", "tap TuesdayLevel[2]", "wait 1" }
-			.Concat(Play.paint((string)prefs(lPlay)["tuesdayLevels_1"])).Concat(new[] { "wait 3", "tap btQuit", "wait 4", "show" }).ToArray());
-		int lSardines = (int)prefs(lPlay)["sardines"];
-		Assert.Equal(1, (int)prefs(lPlay)["tuesdayLevelFinished_1"]);
+			.Concat(Play.paint((string)lPlay.prefs()["tuesdayLevels_1"])).Concat(new[] { "wait 3", "tap btQuit", "wait 4", "show" }).ToArray());
+		int lSardines = (int)lPlay.prefs()["sardines"];
+		Assert.Equal(1, (int)lPlay.prefs()["tuesdayLevelFinished_1"]);
 		Assert.Equal(1, count(lOne, "TuesdayLevel/thumbnail"));
 		Assert.Contains("TuesdayLevelSelection(Clone)/sardines \"" + lSardines + "\"", lOne);
 		Assert.Contains("title \"This week\"", lOne);
@@ -193,7 +187,7 @@ public class MenuTests
 		Assert.Equal(9, count(lAll, "TuesdayLevel/thumbnail"));
 		Assert.Contains("title \"All done this week!\"", lAll);
 		Assert.Contains("PopupTuesdayFinished(Clone)/label \"Week complete!", lAll);
-		Assert.True((int)prefs(lPlay)["sardines"] > lSardines + 10000);
+		Assert.True((int)lPlay.prefs()["sardines"] > lSardines + 10000);
 	}
 
 	[Fact]
@@ -208,7 +202,7 @@ public class MenuTests
 		}
 		lPlay.prefs(lPrefs.ToJsonString());
 		Assert.Contains("TuesdayLevelSelection(Clone)/title \"Cannot connect to the server\"", play(lPlay, "tap btTuesday", "wait 2", "show TuesdayLevelSelection"));
-		Assert.Equal(0, (int)prefs(lPlay)["currentTuesdayWeek"]);
+		Assert.Equal(0, (int)lPlay.prefs()["currentTuesdayWeek"]);
 	}
 
 	[Fact]
@@ -231,7 +225,7 @@ public class MenuTests
 		Assert.DoesNotContain("thumbnail", lShow[3]);
 		Assert.DoesNotContain("buttonRestartSeasonLevel", lShow[3]);
 		Assert.Contains("title \"Week 2\"", lShow[4]);
-		Assert.Equal(WEEK1, (string)prefs(lPlay)["tuesdaySeasonLevels_0"]);
+		Assert.Equal(WEEK1, (string)lPlay.prefs()["tuesdaySeasonLevels_0"]);
 	}
 
 	[Fact]
@@ -249,7 +243,7 @@ public class MenuTests
 		Assert.Contains("PopupWait(Clone)", Play.shows(lOut)[0]);
 		Assert.DoesNotContain("PopupWait", Play.shows(lOut)[1]);
 		Assert.DoesNotContain("PopupGooglePlay", Play.shows(lOut)[1]);
-		Assert.Equal("0,0,1", string.Join(",", new[] { "music_on", "sound_on", "recolor_on" }.Select(k => (int)prefs(lPlay)[k])));
+		Assert.Equal("0,0,1", string.Join(",", new[] { "music_on", "sound_on", "recolor_on" }.Select(k => (int)lPlay.prefs()[k])));
 		string lAgain = play(lPlay, "tap btBack", "show OptionsScreen");
 		Assert.Contains("OptionsScreen(Clone)/btMusic" + GREY, lAgain);
 		Assert.Contains("OptionsScreen(Clone)/btSound" + GREY, lAgain);
@@ -266,7 +260,7 @@ public class MenuTests
 		lPlay.prefs("{\"tutoState\":6,\"lastAdTimer\":301}");
 		string lOut = play(lPlay, "tap btTuesday", "tap btClosePopup", "tap btBack", "tap btTuesday");
 		Assert.Equal(1, count(lOut, "LOG: Chartboost interstitial shown"));
-		Assert.Equal(0, (int)prefs(lPlay)["lastAdTimer"]);
+		Assert.Equal(0, (int)lPlay.prefs()["lastAdTimer"]);
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -56,6 +57,12 @@ public class Play
 		return lCells;
 	}
 
+	/// <summary>The XML of a level shipped in Resources/Levels.</summary>
+	public static string level(int pLevel)
+	{
+		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + pLevel + ".xml"));
+	}
+
 	/// <summary>Commands painting a level's solution: per colour its button, then one drag per line.</summary>
 	public static string[] paint(string pXml)
 	{
@@ -82,5 +89,11 @@ public class Play
 	public void prefs(string pJson)
 	{
 		File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), pJson);
+	}
+
+	/// <summary>Reads PlayerPrefs as the last run saved them.</summary>
+	public JsonObject prefs()
+	{
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json"))).AsObject();
 	}
 }

@@ -252,18 +252,12 @@ public class Board : MonoBehaviour
 			if (i < numberOfColorMax)
 			{
 				btColors[i].init(matColors[i], i);
-				if (pencils != null && i < pencils.Length)
-				{
-					pencils[i].setColor(matColors[i]);
-				}
+				pencils[i].setColor(matColors[i]);
 			}
 			else
 			{
 				btColors[i].hide();
-				if (pencils != null && i < pencils.Length)
-				{
-					pencils[i].gameObject.SetActive(false);
-				}
+				pencils[i].gameObject.SetActive(false);
 			}
 		}
 	}

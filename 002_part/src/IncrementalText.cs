@@ -23,7 +23,7 @@ public class IncrementalText : MonoBehaviour
 	public void setText(int pValue)
 	{
 		targetValue = pValue;
-		speed = System.Math.Max(1f, System.Math.Abs(pValue - currentValue) / COUNT_TIME);
+		speed = Mathf.Max(1f, Mathf.Abs(pValue - currentValue) / COUNT_TIME);
 	}
 
 	public bool isSuperiorToZero()
@@ -36,7 +36,7 @@ public class IncrementalText : MonoBehaviour
 		if (currentValue != targetValue)
 		{
 			float lStep = speed * Time.deltaTime;
-			currentValue = System.Math.Abs(targetValue - currentValue) <= lStep ? targetValue : currentValue + System.Math.Sign(targetValue - currentValue) * lStep;
+			currentValue = Mathf.Abs(targetValue - currentValue) <= lStep ? targetValue : currentValue + Mathf.Sign(targetValue - currentValue) * lStep;
 			show();
 		}
 	}

@@ -41,7 +41,7 @@ public class TuesdayTimeLeft : MonoBehaviour
 			counting = false;
 			mustRecall = true;
 		}
-		int lSeconds = (int)System.Math.Ceiling(secondsLeft);
+		int lSeconds = Mathf.CeilToInt(secondsLeft);
 		int lDays = lSeconds / 86400;
 		GetComponent<exSpriteFont>().text = (lDays > 0 ? lDays + LanguageManager.Instance.getString("day_short") + " " : string.Empty)
 			+ (lSeconds % 86400 / 3600).ToString("00") + ":" + TextUtilsTQ.getStringTimer(lSeconds % 3600);

@@ -97,6 +97,8 @@ namespace UnityEngine
 		public static int Min(int pA, int pB) => Math.Min(pA, pB);
 		public static float Floor(float pValue) => (float)Math.Floor(pValue);
 		public static int FloorToInt(float pValue) => (int)Math.Floor(pValue);
+		public static int CeilToInt(float pValue) => (int)Math.Ceiling(pValue);
+		public static float Sign(float pValue) => pValue >= 0 ? 1 : -1;
 		public static int RoundToInt(float pValue) => (int)Math.Round(pValue, MidpointRounding.ToEven);
 		public static float Sin(float pValue) => (float)Math.Sin(pValue);
 		public static float Clamp01(float pValue) => Math.Clamp(pValue, 0f, 1f);
