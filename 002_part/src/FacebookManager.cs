@@ -35,7 +35,7 @@ public class FacebookManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new FacebookManager();
+                _instance = (FacebookManager)FindObjectOfType(typeof(FacebookManager));
            }
 
             return _instance;

@@ -608,7 +608,7 @@ public class Game : MonoBehaviour
     #region screenShot
     private void loginBeforeScreenShotsCallBack(ILoginResult result)
     {
-        if (result != null)
+        if (result != null && FB.IsLoggedIn)
         {
 			StartCoroutine (takeScreenshotToFacebook (LanguageManager.Instance.getString ("facebook_screen_message") + TextUtilsTQ.getStringTimer ((int)timeFromStart)));
         }
@@ -651,6 +651,7 @@ public class Game : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         string message = pText;
@@ -686,14 +687,19 @@ public class Game : MonoBehaviour
             else
             {
                 screenshotFeedBack.gameObject.SetActive(true);
-                iTween.ScaleTo(screenshotFeedBack.gameObject, iTween.Hash("y", 0f, "time", 0.5f));
+                iTween.ScaleTo(screenshotFeedBack.gameObject, iTween.Hash("y", 0f, "time", 0.5f, "oncomplete", "hideScreenshotFeedBack", "oncompletetarget", gameObject));
 
                 iTween.ScaleTo(btFacebook.gameObject, iTween.Hash("x", 0f, "y", 0f, "time", 0.3f, "delay", .5f, "easeType", "easeInElastic"));
 
                 messageView.display(LanguageManager.Instance.getString("photo_sent"));
-                screenshotFeedBack.gameObject.SetActive(false);
             }
         }
+    }
+
+    private void hideScreenshotFeedBack()
+    {
+        screenshotFeedBack.gameObject.SetActive(false);
+        screenshotFeedBack.localScale = Vector3.one;
     }
     #endregion screenShot
     #endregion Reworkkkk

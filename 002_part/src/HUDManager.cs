@@ -53,9 +53,8 @@ public class HUDManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                // Used only before Awake runs; a MonoBehaviour made with new is not attached to
-                // any scene object.
-                _instance = new HUDManager();
+                // Used only before Awake runs: the scene's own manager is looked up.
+                _instance = (HUDManager)FindObjectOfType(typeof(HUDManager));
             }
             return _instance;
         }
@@ -76,6 +75,7 @@ public class HUDManager : MonoBehaviour
     public void setCursorColor(Color pcolor)
     {
         // Rebuilt on every call; the source texture must have Read/Write enabled for GetPixel.
+        Destroy(currentCursortexture);
         currentCursortexture = new Texture2D(cursorTexture.width, cursorTexture.height);
         for (int i = 0; i < currentCursortexture.height; i++)
         {

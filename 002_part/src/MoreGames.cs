@@ -101,7 +101,7 @@ public class MoreGames : MonoBehaviour
                                 index--;
                                 numberOfGames--;
                                 thisIsMyGame = true;
-                                Destroy (btMoreGamesNew);
+                                Destroy (btMoreGamesNew.gameObject);
                                 break;
                             }
 

@@ -20,7 +20,7 @@ public class NavigationButtons : MonoBehaviour {
 	}
 	
 	public void showRecapButtons() {
-		iTween.MoveTo(gameObject,iTween.Hash("Y",0,"time",0.5f,"easeType","easeOutSin"));
+		iTween.MoveTo(gameObject,iTween.Hash("Y",0,"time",0.5f,"easeType","easeOutSine"));
 		setRender(btRetry,true);
 		setRender(btNext,true);
 	}

@@ -98,6 +98,7 @@ public class Number : MonoBehaviour
 		}
 		// Group display is cleared here; checkIsAGroup must be called after setText to restore it.
 		this.groupSprite.GetComponent<Renderer>().enabled = false;
+		this.isGrouped = false;
 		this.font.text = pText;
 	}
 

@@ -49,7 +49,7 @@ public class PaintMessage : MonoBehaviour
 
     private void setTransformToDisplay(bool pValue)
     {
-        if(transformToDisplay != null && transformToDisplay.Length >1)
+        if(transformToDisplay != null && transformToDisplay.Length >0)
         {
             int aNbTransform = transformToDisplay.Length;
             for (int i = 0; i < aNbTransform;++i )
@@ -66,7 +66,7 @@ public class PaintMessage : MonoBehaviour
             background.GetComponent<Renderer>().enabled = true;
             if (time < apparitionTime + delay)
             {
-                background.scale = new Vector2(hFlipMultiplicator*(time / (apparitionTime + delay)), 1f);
+                background.scale = new Vector2(hFlipMultiplicator*((time - delay) / apparitionTime), 1f);
             }
             else if (background.scale.x != 1f && !HFlip || background.scale.x != -1f && HFlip) {
                 background.scale = new Vector2(hFlipMultiplicator*1f, 1f);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 public class PaintThumbnail : MonoBehaviour 
 {
@@ -111,15 +112,15 @@ public class PaintThumbnail : MonoBehaviour
 			{
 				if (att.Name == "r")
 				{
-					red = float.Parse(att.Value);
+					red = float.Parse(att.Value, CultureInfo.InvariantCulture);
 				}
 				else if (att.Name == "g")
 				{
-					green = float.Parse(att.Value);
+					green = float.Parse(att.Value, CultureInfo.InvariantCulture);
 				}
 				else if (att.Name == "b")
 				{
-					blue = float.Parse(att.Value);
+					blue = float.Parse(att.Value, CultureInfo.InvariantCulture);
 				}
 			}
 			Color aPixelColor = new Color(red, green, blue);

@@ -479,6 +479,16 @@ public class PlayerInfo
 		PlayerPrefs.SetInt ("playTime", playTime);
 		PlayerPrefs.SetInt ("lastAdTimer", lastAdTimer);
 		PlayerPrefs.SetInt ("tutoState", tutoState);
+		setContinueLevel (continueLevelId, continueLevelSlots, continueLevelTime);
+		setContinueTuesdayLevel (continueTuesdayLevelId, continueTuesdayLevelSlots, continueTuesdayLevelTime);
+		PlayerPrefs.SetInt ("currentTuesdayWeek", currentTuesdayWeek);
+		PlayerPrefs.SetInt ("currentTuesdayScore", currentTuesdayScore);
+		PlayerPrefs.SetInt ("numberOfTuesdayLevelCompleted", numberOfTuesdayLevelCompleted);
+		for (int i = 0; i < 9; i++)
+		{
+			PlayerPrefs.SetString ("tuesdayLevels_" + i, tuesdayLevels [i]);
+			PlayerPrefs.SetInt ("tuesdayLevelFinished_" + i, tuesdayLevelFinished [i] ? 1 : 0);
+		}
 
 		for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
 		{
@@ -717,6 +727,7 @@ public class PlayerInfo
 
 	public void setTuesdayLevelFinished (int pIndex, bool pValue)
 	{
+		bool lWasFinished = tuesdayLevelFinished [pIndex];
 		tuesdayLevelFinished [pIndex] = pValue;
 		bool isNotFinished = false;
 		revealLevel = true;
@@ -726,9 +737,8 @@ public class PlayerInfo
 		{
 			isNotFinished = !tuesdayLevelFinished [i];
 		}
-		// This counter is raised on every call made while all nine are finished, including repeat
-		// calls for a level that was already finished.
-		if (!isNotFinished)
+		// The counter is raised once, by the call that finishes the last of the nine.
+		if (!isNotFinished && !lWasFinished)
 		{
 			numberOfTuesdayLevelCompleted++;
 			PlayerPrefs.SetInt ("numberOfTuesdayLevelCompleted", numberOfTuesdayLevelCompleted);

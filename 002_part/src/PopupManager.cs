@@ -39,10 +39,9 @@ public class PopupManager : MonoBehaviour {
 	{
 		get
 		{
-			// Fallback when no scene instance has run Awake yet; the object built this way is not
-			// attached to any GameObject.
+			// Before any manager has run Awake, the scene's own manager is looked up.
 			if(_instance == null)
-				_instance = new PopupManager();
+				_instance = (PopupManager)FindObjectOfType(typeof(PopupManager));
 			return _instance;
 		}
 	}

@@ -74,8 +74,10 @@ public class ScreensManager : MonoBehaviour {
 				
 				
 				// The release hands over only the distance since the last drag frame, because the
-				// anchor has been advancing during the drag.
-				releaseGallery(Camera.main.ScreenToWorldPoint(Input.mousePosition).x - xTouchInit);
+				// anchor has been advancing during the drag; a press that began over UI set no anchor.
+				if(actionDown){
+					releaseGallery(Camera.main.ScreenToWorldPoint(Input.mousePosition).x - xTouchInit);
+				}
 				
 				xTouchInit = 0;
 				galleryHaveMoved = false;
@@ -560,6 +562,7 @@ if(currentPopup != null){
 		tex.Apply();
 
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 
 		var wwwForm = new WWWForm();
 		string message  = pText;
@@ -587,15 +590,18 @@ if(currentPopup != null){
 				} else {
 					
 					screenshotFeedBack.gameObject.SetActive(true);
-					iTween.ScaleTo(screenshotFeedBack.gameObject,iTween.Hash("y",0f,"time",0.5f));
+					iTween.ScaleTo(screenshotFeedBack.gameObject,iTween.Hash("y",0f,"time",0.5f,"oncomplete","hideScreenshotFeedBack","oncompletetarget",gameObject));
 					
 					HUDManager.instance.messageView.display(LanguageManager.Instance.getString("photo_sent"));
-
-					screenshotFeedBack.gameObject.SetActive(false);
 					
 				}
 			}
 		}
+	}
+	
+	private void hideScreenshotFeedBack() {
+		screenshotFeedBack.gameObject.SetActive(false);
+		screenshotFeedBack.localScale = Vector3.one;
 	}
 	
 	public void shareToFacebook () {

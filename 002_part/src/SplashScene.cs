@@ -33,11 +33,11 @@ public class SplashScene : MonoBehaviour
 		{
 				if (waitTime > 0.0f) {
 						// Counted down in FixedUpdate with deltaTime, which Unity reports as the
-						// fixed step there; LoadScene is then called on every step until the scene
-						// actually changes.
+						// fixed step there; LoadScene is then called once, as the splash stops.
 						waitTime -= Time.deltaTime;
 				} else {
 						SceneManager.LoadScene ("MenuScene");
+						enabled = false;
 				}
 
 

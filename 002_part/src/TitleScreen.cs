@@ -218,6 +218,7 @@ public class TitleScreen : MonoBehaviour
 								error = true;
 						}
 				}
+				www.Dispose ();
 		}
 
 		void Update ()

@@ -136,6 +136,9 @@ namespace UnityEngine
 		}
 
 		public void LoadImageIntoTexture(Texture2D pTexture) => pTexture.load(texture);
+
+		// The answer is read whole when the request is made, so nothing is left to release.
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaObject
