@@ -129,22 +129,22 @@ public class PaintThumbnail : MonoBehaviour
 			{
                 int lenght = colorNode.InnerText.IndexOf(",");
 				
-				int lINetpArea;
+				int lCellIndex;
 
                 if (lenght >= 0)
                 {
-                    lINetpArea = int.Parse(colorNode.InnerText.Substring(0, lenght));
+                    lCellIndex = int.Parse(colorNode.InnerText.Substring(0, lenght));
                     colorNode.InnerText = colorNode.InnerText.Substring(lenght + 1);
                 }
                 else
                 {
-                    lINetpArea = int.Parse(colorNode.InnerText);
+                    lCellIndex = int.Parse(colorNode.InnerText);
                     colorNode.InnerText = string.Empty;
                 }
 
-				int lLineNumber = Mathf.FloorToInt(lINetpArea/numberOfColumns);
+				int lLineNumber = Mathf.FloorToInt(lCellIndex/numberOfColumns);
 				
-				int lColumnNumber = lINetpArea%numberOfColumns;
+				int lColumnNumber = lCellIndex%numberOfColumns;
                 
                 
 				colorThisPixel(lLineNumber, lColumnNumber, aPixelColor, ref texture);

@@ -469,32 +469,32 @@ if(currentPopup != null){
 			}
 				popupManager.closePopup();
 		}else if(pButton.name.Contains("btRemoveProgressOk")){ // ok to remove progress 
-			// tt is null when the current screen is not the title screen. The progress is still
-			// reset, but no title widgets are updated.
-			TitleScreen tt = currentScreen.GetComponent<TitleScreen>();
+			// titleScreen is null when the current screen is not the title screen. The progress is
+			// still reset, but no title widgets are updated.
+			TitleScreen titleScreen = currentScreen.GetComponent<TitleScreen>();
 			
 			// The season flag is tested before the Tuesday flag, and neither flag set means the
 			// normal continue slot is cleared.
 			if(popupManager.popupRemoveProgressLevelIsTuesdaySeason){
 				PlayerInfo.Instance.resetContinueTuesdaySeasonLevel();
 				
-				if(tt != null){
-					tt.seasontuesdayContinueSprite.GetComponent<Renderer>().enabled = false;
-					tt.btSeason.label.text = LanguageManager.Instance.getString("menu_season");
+				if(titleScreen != null){
+					titleScreen.seasontuesdayContinueSprite.GetComponent<Renderer>().enabled = false;
+					titleScreen.btSeason.label.text = LanguageManager.Instance.getString("menu_season");
 				}
 			}else if(popupManager.popupRemoveProgressLevelIsTuesday){
 				PlayerInfo.Instance.resetContinueTuesdaysLevel();
 				
-				if(tt != null){
-					tt.tuesdayContinueSprite.GetComponent<Renderer>().enabled = false;
-					tt.btTuesday.label.text = LanguageManager.Instance.getString("menu_tuesday");
+				if(titleScreen != null){
+					titleScreen.tuesdayContinueSprite.GetComponent<Renderer>().enabled = false;
+					titleScreen.btTuesday.label.text = LanguageManager.Instance.getString("menu_tuesday");
 				}
 			}else{
 				PlayerInfo.Instance.resetContinueLevel();
 				
-				if(tt != null){
-					tt.continueSprite.GetComponent<Renderer>().enabled = false;
-					tt.btPlay.label.text = LanguageManager.Instance.getString("menu_play");
+				if(titleScreen != null){
+					titleScreen.continueSprite.GetComponent<Renderer>().enabled = false;
+					titleScreen.btPlay.label.text = LanguageManager.Instance.getString("menu_play");
 				}
 			}
 			
@@ -531,8 +531,8 @@ if(currentPopup != null){
 	/// galleries × levels = 40 gives ids 201 to 240.
 	/// </summary>
 	private void launchRandomLevel(int pDifficulty) {
-		int difficultyTab = pDifficulty * 100;
-		int rd = Random.Range(difficultyTab, difficultyTab + (Constants.NUMBER_OF_GALLERY_PER_DIFFICULTY * Constants.NUMBER_OF_LEVEL_PER_GALLERY)) + 1;
+		int difficultyStart = pDifficulty * 100;
+		int rd = Random.Range(difficultyStart, difficultyStart + (Constants.NUMBER_OF_GALLERY_PER_DIFFICULTY * Constants.NUMBER_OF_LEVEL_PER_GALLERY)) + 1;
 
 		PlayerInfo.Instance.currentLevel = (short)rd;
 		PlayerInfo.Instance.currentGallery = (short)PlayerInfo.Instance.getGalleryFromLevelId(rd);

@@ -54,11 +54,11 @@ public class SplashScene : MonoBehaviour
 				AndroidJavaObject obj_Locale = new AndroidJavaClass("java/util/Locale").CallStatic<AndroidJavaObject>("getDefault");
 				// getLanguage returns an ISO code such as "en" or "fr"; the full-name comparisons
 				// are kept alongside it.
-				string currentCountry = obj_Locale.Call<string>("getLanguage");
-				if (currentCountry == "English" || currentCountry == "en") {
+				string currentLanguage = obj_Locale.Call<string>("getLanguage");
+				if (currentLanguage == "English" || currentLanguage == "en") {
 					CultureInfo_id = "en-US";
 					LanguageManager.Instance.loadLangugagesViaCSV (1);
-				} else if (currentCountry == "French" || currentCountry == "fr") {
+				} else if (currentLanguage == "French" || currentLanguage == "fr") {
 					CultureInfo_id = "fr-FR";
 					LanguageManager.Instance.loadLangugagesViaCSV (2);
 				} else {
