@@ -531,7 +531,7 @@ if(currentPopup != null){
 	/// galleries × levels = 40 gives ids 201 to 240.
 	/// </summary>
 	private void launchRandomLevel(int pDifficulty) {
-		int difficultyStart = pDifficulty * 100;
+		int difficultyStart = pDifficulty * Constants.NUMBER_OF_LEVEL_PER_DIFFICULTY;
 		int rd = Random.Range(difficultyStart, difficultyStart + (Constants.NUMBER_OF_GALLERY_PER_DIFFICULTY * Constants.NUMBER_OF_LEVEL_PER_GALLERY)) + 1;
 
 		PlayerInfo.Instance.currentLevel = (short)rd;
