@@ -11,7 +11,7 @@ public class ButtonTuesdaySeasonLevel : MonoBehaviour
 
 	private void Awake()
 	{
-		for (int num = this.levelParts.Length, i = 0; i < num; i++)
+		for (int i = 0; i < this.levelParts.Length; i++)
 		{
 			this.levelParts[i].gameObject.SetActive(false);
 		}
@@ -31,7 +31,7 @@ public class ButtonTuesdaySeasonLevel : MonoBehaviour
 
 	public void display(bool[] pLevelsFinish)
 	{
-		for (int num = this.levelParts.Length, i = 0; i < num; i++)
+		for (int i = 0; i < this.levelParts.Length; i++)
 		{
 			// pLevelsFinish needs at least levelParts.Length entries. A part is hidden once its
 			// level is done.

@@ -1045,11 +1045,11 @@ public class Game : MonoBehaviour
 
                 StarRecap lRecap2 = (StarRecap)Instantiate(starRecapPrefab);
                 lRecap2.transform.position = new Vector3(lRecap1.transform.position.x + 157, lRecap1.transform.position.y, -30);
-                lRecap2.display(lNumberOfStarGained >= 2, 1.5f, timerTxt.text.ToString() + "/" + TextUtilsTQ.getStringTimer(Constants.getTimeForStar2(board.numberOfLines, board.numberOfColumns)));
+                lRecap2.display(lNumberOfStarGained >= 2, 1.5f, timerTxt.text + "/" + TextUtilsTQ.getStringTimer(Constants.getTimeForStar2(board.numberOfLines, board.numberOfColumns)));
 
                 StarRecap lRecap3 = (StarRecap)Instantiate(starRecapPrefab);
                 lRecap3.transform.position = new Vector3(lRecap2.transform.position.x + 157, lRecap1.transform.position.y, -30);
-                lRecap3.display(lNumberOfStarGained >= 3, 2, timerTxt.text.ToString() + "/" + TextUtilsTQ.getStringTimer(Constants.getTimeForStar3(board.numberOfLines, board.numberOfColumns)));
+                lRecap3.display(lNumberOfStarGained >= 3, 2, timerTxt.text + "/" + TextUtilsTQ.getStringTimer(Constants.getTimeForStar3(board.numberOfLines, board.numberOfColumns)));
 
                 int lSardinesToAdd = Constants.getScore(PlayerInfo.Instance.currentDifficulty, PlayerInfo.Instance.isLevelFirstAchieved(PlayerInfo.Instance.currentLevel), (int)timeFromStart, hasUsedMagicMode);
                 PlayerInfo.Instance.sardineToAddTmp = lSardinesToAdd;

@@ -33,46 +33,15 @@ public class Number : MonoBehaviour
 			base.transform.rotation = Quaternion.identity;
 			if (pIsChecked)
 			{
-				object[] args = new object[]
-				{
-					"x",
-					0f,
-					"y",
-					0f,
-					"time",
-					0.5f,
-					"easeType",
-					"easeInBack"
-				};
-				iTween.ScaleTo(base.gameObject, iTween.Hash(args));
-				object[] args2 = new object[]
-				{
-					"y",
-					640f,
-					"time",
-					0.4f,
-					"easeType",
-					"easeOutCirc"
-				};
-				iTween.PunchRotation(base.gameObject, iTween.Hash(args2));
+				iTween.ScaleTo(base.gameObject, iTween.Hash("x", 0f, "y", 0f, "time", 0.5f, "easeType", "easeInBack"));
+				iTween.PunchRotation(base.gameObject, iTween.Hash("y", 640f, "time", 0.4f, "easeType", "easeOutCirc"));
 				// Fires as the 0.5 s shrink ends; hide checks the flag again, so unchecking within
 				// that time keeps the number visible.
 				base.Invoke("hide", 0.5f);
 			}
 			else
 			{
-				object[] args3 = new object[]
-				{
-					"x",
-					1f,
-					"y",
-					1f,
-					"time",
-					0.2f,
-					"easeType",
-					"easeInBack"
-				};
-				iTween.ScaleTo(base.gameObject, iTween.Hash(args3));
+				iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.2f, "easeType", "easeInBack"));
 
 				base.transform.GetComponent<Renderer>().enabled = true;
 			}
@@ -128,16 +97,16 @@ public class Number : MonoBehaviour
 
 	public int getNumber()
 	{
-		return (int)this.number;
+		return this.number;
 	}
 
 	public int getDisplayValue()
 	{
 		if (this.number > 100)
 		{
-			return (int)(this.number - 100);
+			return this.number - 100;
 		}
-		return (int)this.number;
+		return this.number;
 	}
 
 	public void setColor(Color pColor)

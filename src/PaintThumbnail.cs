@@ -101,7 +101,6 @@ public class PaintThumbnail : MonoBehaviour
 		Texture2D texture = new Texture2D(numberOfColumns*pixelSize, numberOfLines*pixelSize, TextureFormat.ARGB32, false);
 
 
-		int aNbColors = colors.Count;
 	
 		
 		foreach (XmlNode colorNode in colors)

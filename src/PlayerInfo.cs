@@ -130,7 +130,6 @@ public class PlayerInfo
 	/// </summary>
 	public string giveSaveString ()
 	{
-		string result = string.Empty;
 		Debug.Log ("saveInTheCloud Start ");
 		SimpleJSON.JSONNode data = SimpleJSON.JSON.Parse ("{}");
 		for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)
@@ -186,7 +185,6 @@ public class PlayerInfo
 	/// </summary>
 	public void saveInTheCloud ()
 	{
-		string result = string.Empty;
 		Debug.Log ("saveInTheCloud Start ");
 		SimpleJSON.JSONNode data = SimpleJSON.JSON.Parse ("{}");
 		for (int i = 0; i < Constants.NUMBER_OF_LEVELS_FOR_SAVE; i++)

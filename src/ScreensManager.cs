@@ -558,7 +558,7 @@ if(currentPopup != null){
 		// RGB24 captures the screen without alpha, and mipmaps are not needed for an upload.
 		Texture2D tex = new Texture2D (width, height, TextureFormat.RGB24, false);
 		
-		tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		tex.Apply();
 
 		byte[] screenshot = tex.EncodeToPNG();

@@ -74,7 +74,7 @@ public class Slot : MonoBehaviour
 		this.column = pColumn;
 		// Depth from parity: even column gives z 0 or -1 by line parity, odd column -2 or -3.
 		// Example: column 1, line 1 gives -1 - 2 = -3.
-		this.sprite.transform.position = new Vector3(this.sprite.transform.position.x, this.sprite.transform.position.y, (float)(((int)pColumn % 2 != 0) ? (-(float)((int)pLine % 2) - 2f) : ((float)(-(float)((int)pLine % 2)))));
+		this.sprite.transform.position = new Vector3(this.sprite.transform.position.x, this.sprite.transform.position.y, (pColumn % 2 != 0) ? -(pLine % 2) - 2f : -(pLine % 2));
 		this.sprite.GetComponent<Renderer>().enabled = false;
 		this.correctColorIndex = pCorrectColor;
 	}
@@ -114,29 +114,13 @@ public class Slot : MonoBehaviour
 		// size.
 		if (pHypothese)
 		{
-			iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				0.6f,
-				"y",
-				0.6f,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(base.gameObject, iTween.Hash("x", 0.6f, "y", 0.6f, "time", 0.5f));
 		}
 		else
 		{
 			if (this.isReversing)
 			{
-				iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-				{
-					"x",
-					1f,
-					"y",
-					1f,
-					"time",
-					0.1f
-				}));
+				iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.1f));
 			}
 		}
 		// isReversing covers exactly one change and is cleared here and in delete.
@@ -145,43 +129,13 @@ public class Slot : MonoBehaviour
 
 	public void reinitToDefaultSize()
 	{
-		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			1f,
-			"y",
-			1f,
-			"time",
-			0.1f
-		}));
+		iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.1f));
 		// The first trial cell gets a shrink-and-spin, after which reinitFirstHypothese runs.
 		if (this.isFirstHypothese)
 		{
 			this.isFirstHypothese = false;
-			iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-			{
-				"x",
-				0f,
-				"y",
-				0f,
-				"time",
-				0.7f,
-				"easeType",
-				"easeInBack",
-				"onComplete",
-				"reinitFirstHypothese",
-				"onCompleteTarget",
-				base.gameObject
-			}));
-			iTween.RotateTo(base.gameObject, iTween.Hash(new object[]
-			{
-				"z",
-				720f,
-				"y",
-				0f,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(base.gameObject, iTween.Hash("x", 0f, "y", 0f, "time", 0.7f, "easeType", "easeInBack", "onComplete", "reinitFirstHypothese", "onCompleteTarget", base.gameObject));
+			iTween.RotateTo(base.gameObject, iTween.Hash("z", 720f, "y", 0f, "time", 0.5f));
 		}
 	}
 
@@ -194,15 +148,7 @@ public class Slot : MonoBehaviour
 			this.delete();
 		}
 		this.sprite.SetSprite(this.sprite.atlas, this.sprite.atlas.GetIndexByName("squareColor"), false);
-		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			1f,
-			"y",
-			1f,
-			"time",
-			0.1f
-		}));
+		iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.1f));
 	}
 
 	public void reverseFirstHypothese(Color rColor, Slot.States rState, int rColorIndex)
@@ -210,30 +156,14 @@ public class Slot : MonoBehaviour
 		this.reverse(rColor, rState, rColorIndex, false, false);
 
 		this.sprite.SetSprite(this.sprite.atlas, this.sprite.atlas.GetIndexByName("squareColor"), false);
-		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			1f,
-			"y",
-			1f,
-			"time",
-			0.1f
-		}));
+		iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.1f));
 	}
 
 	public void setFirstHypothese()
 	{
 		this.isFirstHypothese = true;
 		this.sprite.SetSprite(this.sprite.atlas, this.sprite.atlas.GetIndexByName("suppositionTag"), false);
-		iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
-		{
-			"x",
-			1f,
-			"y",
-			1f,
-			"time",
-			0.1f
-		}));
+		iTween.ScaleTo(base.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.1f));
 	}
 
 	public bool getFirstHypothese()
@@ -357,12 +287,12 @@ public class Slot : MonoBehaviour
 
 	public short getLine()
 	{
-		return (short)this.line;
+		return this.line;
 	}
 
 	public short getColumn()
 	{
-		return (short)this.column;
+		return this.column;
 	}
 
 	public Color getColor()

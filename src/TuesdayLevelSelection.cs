@@ -205,7 +205,7 @@ public class TuesdayLevelSelection : MonoBehaviour
 										sardinesAdded.transform.GetComponent<Renderer> ().enabled = true;
 										PlayerInfo.Instance.addSardines (10000);
 										StartCoroutine (waitAndIncreaseSardine ());
-										TuesdayCamera camera = (TuesdayCamera)Camera.main.GetComponent<TuesdayCamera> ();
+										TuesdayCamera camera = Camera.main.GetComponent<TuesdayCamera> ();
 										if (camera != null) {
 												camera.screenManager.setCurrentPopup (camera.displayPopup (popupTuesdayFinished.transform, 1));
 										}
@@ -308,7 +308,7 @@ public class TuesdayLevelSelection : MonoBehaviour
 								// A new server week shows the popup and downloads all nine levels;
 								// the stored week is set right away, before the downloads finish.
 								if (weekNumber != PlayerInfo.Instance.getCurrentWeek ()) {
-										TuesdayCamera camera = (TuesdayCamera)Camera.main.GetComponent<TuesdayCamera> ();
+										TuesdayCamera camera = Camera.main.GetComponent<TuesdayCamera> ();
 										if (camera != null) {
 												camera.screenManager.setCurrentPopup (camera.displayPopup (popupNewTuesday.transform, 0));
 										}
@@ -325,7 +325,7 @@ public class TuesdayLevelSelection : MonoBehaviour
 												PlayerInfo.Instance.comeFromTuesdayGameScene = false;
 												PlayerInfo.Instance.isCurrentLevelIsTuesday = true;
 												PlayerInfo.Instance.isContinueTuesdayLevel = true;
-												TuesdayCamera camera = (TuesdayCamera)Camera.main.GetComponent<TuesdayCamera> ();
+												TuesdayCamera camera = Camera.main.GetComponent<TuesdayCamera> ();
 												if (camera != null) {
 														camera.screenManager.changeScene ("GameScene");
 												}
