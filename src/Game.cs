@@ -588,7 +588,6 @@ public class Game : MonoBehaviour
         }
     }
 
-    #region Reworkkkk
     private void newFaceBookScore()
     {
         //Update facebook score
@@ -702,7 +701,6 @@ public class Game : MonoBehaviour
         screenshotFeedBack.localScale = Vector3.one;
     }
     #endregion screenShot
-    #endregion Reworkkkk
 
     public bool isGamOver()
     {
